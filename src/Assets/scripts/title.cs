@@ -839,6 +839,7 @@ public class title : MonoBehaviour {
         }
         else {
             btn_payment.SetActive(true);
+            btn_restore.SetActive(true);
             img_purchased.SetActive(false);
             img_lock2.SetActive(true);
             img_lock3.SetActive(true);
