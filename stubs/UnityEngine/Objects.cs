@@ -36,7 +36,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object o) => o is Object u && u == this;
         public override int GetHashCode() => instance_id;
 
@@ -50,7 +49,7 @@ namespace UnityEngine
         public static void Destroy(Object obj)
         {
             if (obj == null) return;
-            PlayerLoop.destroy_queue.Add(obj is Component c && !(obj is Transform) ? c : obj is Transform t ? t.gameObject : obj);
+            PlayerLoop.destroy_queue.Add(obj is Transform t ? t.gameObject : obj);
         }
 
         public override string ToString() => name;
@@ -59,12 +58,11 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal bool is_asset;   // a prefab held by Resources, not in any scene
+        internal readonly bool is_asset;   // a prefab held by Resources, not in any scene
         bool active_self = true;
 
         public Transform transform { get; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
         internal GameObject(string name, bool asset)
         {
@@ -76,7 +74,6 @@ namespace UnityEngine
             if (!asset) PlayerLoop.register(this);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => active_self;
         public bool activeInHierarchy => active_self && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
