@@ -190,6 +190,7 @@ public class jobs_tests
     {
         using var g = new game_session("fullversion=1");
         g.start_stage(2);
+        Assert.Contains("music bgm_redfuji", g.show());
         g.ride(8000, () => g.pdata.combo_count > 0, short_jumps: true);
         Assert.Contains("pf_combo(Clone): active", g.find("pf_combo(Clone)"));
         int count = g.pdata.combo_count, before = g.pdata.score[0];
