@@ -216,7 +216,7 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => parent_t == null ? localPosition : parent_t.TransformPoint(localPosition);
+            get => position_of(localPosition);
             set => localPosition = parent_t == null ? value : parent_t.InverseTransformPoint(value);
         }
 
