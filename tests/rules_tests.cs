@@ -137,6 +137,13 @@ public class rules_tests
         g.run("release");
         g.wait(10);
         Assert.False(g.pdata.cont_up || g.pdata.cont_down);
+
+        g.run("touch 500 800");   // held still high and to the right, then let go: no down, no glide
+        g.wait(3);
+        g.run("release");
+        Assert.False(g.pdata.cont_down);
+        g.wait(1);
+        Assert.Equal(0, g.pdata.analog_release_frame);
     }
 
     [Fact]

@@ -258,7 +258,7 @@ public class general : MonoBehaviour
         string txt = (with_sign ? "+" : "") + num;
         for (int i = 0; i < txt.Length; i++)
         {
-            SpriteRenderer render = number_digit(obj, i, txt.Length, flag).GetComponent<SpriteRenderer>();
+            SpriteRenderer render = number_digit<SpriteRenderer>(obj, i, txt.Length, flag);
             render.sprite = sprite_menu(1, "num_" + (txt[i] == '+' ? "plus" : txt[i].ToString()));
             render.color = color;
         }
@@ -271,26 +271,26 @@ public class general : MonoBehaviour
         string txt = num.ToString();
         for (int i = 0; i < txt.Length; i++)
         {
-            Image img = number_digit(obj, i, txt.Length, flag).GetComponent<Image>();
+            Image img = number_digit<Image>(obj, i, txt.Length, flag);
             img.sprite = sprite_menu(1, "num_" + txt[i]);
             img.color = color;
         }
         number_digit_hide(obj, txt.Length);
     }
 
-    // 桁ごとの子オブジェクト　なければ作る
-    GameObject number_digit(GameObject obj, int i, int length, bool center)
+    // 桁ごとの子オブジェクト　なければ表示のコンポーネントごと作る
+    T number_digit<T>(GameObject obj, int i, int length, bool center) where T : Component
     {
         Transform t = obj.transform.Find("digit" + i);
         if (t == null)
         {
-            t = new GameObject("digit" + i).transform;
+            t = new GameObject("digit" + i).AddComponent<T>().transform;
             t.SetParent(obj.transform);
         }
         float x0 = center ? -(length - 1) * NUMBER_DX / 2f : 0f;
         t.localPosition = new Vector3(x0 + i * NUMBER_DX, 0, 0);
         t.gameObject.SetActive(true);
-        return t.gameObject;
+        return t.GetComponent<T>();
     }
 
     void number_digit_hide(GameObject obj, int from)

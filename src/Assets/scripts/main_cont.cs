@@ -189,11 +189,10 @@ public class main_cont : MonoBehaviour
                 //画面に触れた瞬間、座標を埋める
                 for (int i = 0; i < 5; i++) general1.pdata.touch_pos_now[i] = general1.pdata.touch_pos_now[0];
             }
-            //指が離れた
+            //指が離れた　離した位置は残す（離した後の慣性はスワイプの速さで作る）
             if (Input.touches[0].phase == TouchPhase.Ended)
             {
-                general1.pdata.touch_pos_now[0] = Vector2.zero;
-                general1.pdata.touch_pos_analog_origin = Vector2.zero;
+                return;
             }
 
         }
