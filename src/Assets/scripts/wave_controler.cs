@@ -93,7 +93,7 @@ public class wave_controler : MonoBehaviour
 
 	float		wave_flip=1;
 	Vector3[]	linepos=new Vector3[5];
-	npc_info[]	npc=new npc_info[80];
+	npc_info[]	npc=new npc_info[NPCMAX];
 	Vector3[]	fan_first_pos=new Vector3[5];
 
 	
@@ -127,7 +127,7 @@ public class wave_controler : MonoBehaviour
 			waved[i].waveobj.transform.parent=root.transform;
 			waved[i].waveobj.SetActive(false);
 		}
-		for(int i=0;i<80;i++)
+		for(int i=0;i<NPCMAX;i++)
 		{
 			npc[i].type		=npctype.NONE;
 			npc[i].obj		=null;
@@ -643,7 +643,7 @@ public class wave_controler : MonoBehaviour
 			return;
 
 		int		array_num=-1;
-		for(int j=0;j<80;j++)
+		for(int j=0;j<NPCMAX;j++)
 		{
 			if(npc[j].type==npctype.NONE) { array_num=j; break; }
 		}
@@ -716,7 +716,7 @@ public class wave_controler : MonoBehaviour
 		{
 			if(waved[w_array_num].active==false) {	return; }
 			npc[array_num].hiton	=false;
-			npc[array_num].point	=W_ALOT+(array_num*3)%5;
+			npc[array_num].point	=12+(array_num*3)%5;
 			npc[array_num].dx		=0;
 			npc[array_num].dy		=0;
 			if(Random.Range(0,2)==0)
@@ -935,7 +935,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].obj.GetComponent<SpriteRenderer>().sprite	=general1.sprite_menu(1,"boat1");
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=new Vector3(0,0,0);
-			npc[array_num].obj.transform.localScale		=new Vector3(UMIBOUZU_DISP_SCALE*npc[array_num].flip,UMIBOUZU_DISP_SCALE,1);
+			npc[array_num].obj.transform.localScale		=new Vector3(0.8f*npc[array_num].flip,0.8f,1);
 			npc[array_num].obj.SetActive(true);
 
 			npc[array_num].obj_sub[0]		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
@@ -1025,7 +1025,7 @@ public class wave_controler : MonoBehaviour
 			}
 			else
 			{
-				npc[array_num].obj.transform.localScale=new Vector3(-0.8f,UMIBOUZU_DISP_SCALE,1);
+				npc[array_num].obj.transform.localScale=new Vector3(-UMIBOUZU_DISP_SCALE,UMIBOUZU_DISP_SCALE,1);
 				npc[array_num].flip=-1;
 			}
 			npc[array_num].obj.SetActive(true);
@@ -1117,7 +1117,7 @@ public class wave_controler : MonoBehaviour
 	void npc_move()
 	{
 		general1.pdata.whale_water_hit=false;
-		for(int i=0;i<80;i++)
+		for(int i=0;i<NPCMAX;i++)
 		{
 			npc[i].cnt++;
 			//敵の動作タイプによって挙動を変化させる
@@ -1270,7 +1270,7 @@ public class wave_controler : MonoBehaviour
 				npc[i].spd=new Vector2(npc[i].spd.x,npc[i].spd.y-0.08f);
 				npc[i].obj.transform.localPosition+=new Vector3(npc[i].spd.x,npc[i].spd.y,0);
 				npc[i].obj.transform.localRotation=Quaternion.Euler(0,0,(40-0.3f*npc[i].cnt)*npc[i].flip);
-				if((npc[i].cnt/W_ALOT)%2==0)
+				if((npc[i].cnt/12)%2==0)
 				{
 					npc[i].obj.GetComponent<SpriteRenderer>().sprite	=general1.sprite_menu(1,"fish3a");
 				}
@@ -1330,7 +1330,7 @@ public class wave_controler : MonoBehaviour
 					npc[i].obj.transform.localPosition+new Vector3(0,48,-4));
 					anim_cont1.effect_set(efftype.COIN_GET,
 					npc[i].obj.transform.localPosition+new Vector3(0,48,-3),
-					1.0f,UMIBOUZU_DISP_SCALE,0,root);
+					1.0f,0.8f,0,root);
 					var anim=npc[i].obj.GetComponent<Spine.Unity.SkeletonAnimation>();
 					anim.state.SetAnimation(0, "close", false).TimeScale = 1.0f;
 
@@ -1359,7 +1359,7 @@ public class wave_controler : MonoBehaviour
 
 					npc[i].wnum=-1;
 				}
-				if(npc[i].cnt==SQUIRTING_TIME)
+				if(npc[i].cnt==90)
 				{
 					npc_obj_delete(i);continue;
 				}
@@ -1400,7 +1400,7 @@ public class wave_controler : MonoBehaviour
 					npc[i].obj.transform.localPosition+new Vector3(0,48,-4));
 					anim_cont1.effect_set(efftype.COIN_GET,
 					npc[i].obj.transform.localPosition+new Vector3(0,48,-3),
-					1.0f,UMIBOUZU_DISP_SCALE,0,root);
+					1.0f,0.8f,0,root);
 					var anim=npc[i].obj.GetComponent<Spine.Unity.SkeletonAnimation>();
 					anim.state.SetAnimation(0, "close", false).TimeScale = 1.0f;
 
@@ -1766,7 +1766,7 @@ public class wave_controler : MonoBehaviour
 						sound1.PlaySound(se_name.CHIDORI);
 						npc_obj_delete(i);
 					}
-					if(npc[i].cnt>SQUIRTING_TIME)
+					if(npc[i].cnt>90)
 					{
 						npc[i].obj.GetComponent<SpriteRenderer>().color	=new Color(1,1,1,(npc[i].cnt-90)/30.0f);
 					}
@@ -1910,7 +1910,7 @@ public class wave_controler : MonoBehaviour
 							anim_cont1.effect_set(efftype.SPLASH_CHAKUSUI,
 npc[i].obj.transform.localPosition+new Vector3(0,-30,-1),1.0f,80.0f,0,0,root);
 						}
-						if(npc[i].prm1==NPCMAX)
+						if(npc[i].prm1==80)
 						{
 							npc[i].type=npctype.AZARASHI2;
 							npc[i].cnt=0;
@@ -1989,7 +1989,7 @@ npc[i].obj.transform.localPosition+new Vector3(0,-30,-1),1.0f,80.0f,0,0,root);
 							anim_cont1.effect_set(efftype.SPLASH_CHAKUSUI,
 npc[i].obj.transform.localPosition+new Vector3(0,-30,-1),1.0f,80.0f,0,0,root);
 						}
-						if(npc[i].prm1==NPCMAX)
+						if(npc[i].prm1==80)
 						{
 							npc[i].type=npctype.AZARASHI1;
 							npc[i].cnt=0;
@@ -2089,7 +2089,7 @@ npc[i].obj.transform.localPosition+new Vector3(0,-30,-1),1.0f,80.0f,0,0,root);
 						general1.pdata.score[17]+=1;
 						play_cont1.firecombo_get_fire();
 						sound1.PlaySound(se_name.BOMB);
-						anim_cont1.effect_set(efftype.FIRE_GET,npc[i].obj.transform.localPosition,0,UMIBOUZU_DISP_SCALE,0,0,root);
+						anim_cont1.effect_set(efftype.FIRE_GET,npc[i].obj.transform.localPosition,0,0.8f,0,0,root);
 						anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,90,0,root);
 						anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,18,0,root);
 						anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,162,0,root);
@@ -2156,7 +2156,7 @@ npc[i].obj.transform.localPosition+new Vector3(0,-30,-1),1.0f,80.0f,0,0,root);
 							general1.pdata.score[17]+=1;
 							play_cont1.firecombo_get_fire();
 							sound1.PlaySound(se_name.BOMB);
-							anim_cont1.effect_set(efftype.FIRE_GET,npc[i].obj.transform.localPosition,0,UMIBOUZU_DISP_SCALE,0,0,root);
+							anim_cont1.effect_set(efftype.FIRE_GET,npc[i].obj.transform.localPosition,0,0.8f,0,0,root);
 							anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,90,0,root);
 							anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,18,0,root);
 							anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,162,0,root);
@@ -2191,7 +2191,7 @@ npc[i].obj.transform.localPosition+new Vector3(0,-30,-1),1.0f,80.0f,0,0,root);
 						{
 							npc[i].type=npctype.UMIBOUZU_DEATH;
 							npc[i].cnt=0;
-							general1.pdata.score[W_ALOT]++;
+							general1.pdata.score[12]++;
 							general1.pdata.score[0]+=50;
 							anim_cont1.effect_set(efftype.POINT_PLAY,npc[i].obj.transform.localPosition,50);
 							sound1.PlaySound(se_name.BOMB,0.7f);
@@ -2247,7 +2247,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 					if(npc[i].cnt<10)
 					{
 						npc[i].obj.GetComponent<Spine.Unity.SkeletonAnimation>().skeleton.SetColor(
-						new Color(0.2f,0.6f,UMIBOUZU_DISP_SCALE,npc[i].cnt/10.0f));
+						new Color(0.2f,0.6f,0.8f,npc[i].cnt/10.0f));
 					}
 					if(npc[i].cnt==30)
 					{
@@ -2266,7 +2266,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 					{
 						umibouzu_damage(npc[i].parent_npc);
 						
-						anim_cont1.effect_set(efftype.FIRE_GET,npc[i].obj.transform.localPosition,1,UMIBOUZU_DISP_SCALE,0,0,root);
+						anim_cont1.effect_set(efftype.FIRE_GET,npc[i].obj.transform.localPosition,1,0.8f,0,0,root);
 						anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,90,0,root);
 						anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,330,0,root);
 						anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,210,0,root);
@@ -2292,7 +2292,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 					npc_form(npctype.FIRE,0,0,0,i);
 					sound1.PlaySound(se_name.HEIKE1);
 				}
-				if(npc[i].cnt==SQUIRTING_INTERVAL)
+				if(npc[i].cnt==150)
 				{
 					npc_form(npctype.FIRE,0,0,0,i);
 					sound1.PlaySound(se_name.HEIKE1);
@@ -2320,7 +2320,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 				if(npc[i].cnt<10)
 				{
 					npc[i].obj.GetComponent<Spine.Unity.SkeletonAnimation>().skeleton.SetColor(
-					new Color(0.2f,0.6f,UMIBOUZU_DISP_SCALE,npc[i].cnt/10.0f));
+					new Color(0.2f,0.6f,0.8f,npc[i].cnt/10.0f));
 				}
 				if(npc[i].cnt==30)
 				{
@@ -2332,7 +2332,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 				
 				if(npc_circle_collision(i,0,0,30))
 				{
-					anim_cont1.effect_set(efftype.FIRE_GET,npc[i].obj.transform.localPosition,1,UMIBOUZU_DISP_SCALE,0,0,root);
+					anim_cont1.effect_set(efftype.FIRE_GET,npc[i].obj.transform.localPosition,1,0.8f,0,0,root);
 					anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,90,0,root);
 					anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,330,0,root);
 					anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,210,0,root);
@@ -2355,7 +2355,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 					var anim=npc[i].obj.GetComponent<Spine.Unity.SkeletonAnimation>();
 					anim.state.SetAnimation(0, "mato_up", false).mixDuration = 0f;
 				}
-				if(npc[i].cnt==SQUIRTING_TIME)
+				if(npc[i].cnt==90)
 				{
 					npc[i].type=npctype.YOICHI2;
 					npc[i].cnt=0;
@@ -2638,7 +2638,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 	//タコから見て四角の当たり判定
 	int	octopus_collision()
 	{
-		for(int i=0;i<80;i++)
+		for(int i=0;i<NPCMAX;i++)
 		{
 			if(npc[i].type!=npctype.OCTOPUS) continue;
 			if(Mathf.Abs(general1.pdata.ch_hit_pos.x-npc[i].obj.transform.localPosition.x-88)<160)
@@ -2655,7 +2655,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 	//岩との当たり判定,引数有効時に当たっている判定になったらエフェクトを出す
 	int	rock_collision(bool effecton)
 	{
-		for(int i=0;i<80;i++)
+		for(int i=0;i<NPCMAX;i++)
 		{
 			if(npc[i].type!=npctype.ROCK_DOUBLE) continue;
 			int		num=npc[i].wnum;
@@ -2729,7 +2729,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 	//海坊主との当たり判定
 	int	umibouzu_collision()
 	{
-		for(int i=0;i<80;i++)
+		for(int i=0;i<NPCMAX;i++)
 		{
 			if(npc[i].type!=npctype.UMIBOUZU) continue;
 			if(Mathf.Abs(general1.pdata.ch_hit_pos.x-npc[i].obj.transform.localPosition.x)<120)
@@ -2777,8 +2777,8 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 			if(waved[i].active==false) continue;
 			if(waved[i].num!=general1.pdata.ride_num) continue;
 			return new Vector3(
-				waved[i].waveobj.GetComponent<wave_draw1>().surface[W_ALOT].x,
-				waved[i].waveobj.GetComponent<wave_draw1>().surface[W_ALOT].y+48,
+				waved[i].waveobj.GetComponent<wave_draw1>().surface[12].x,
+				waved[i].waveobj.GetComponent<wave_draw1>().surface[12].y+48,
 				wave_z());
 		}
 		return Vector3.zero;
@@ -2786,7 +2786,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 	
 	bool search_same_onwave(int n)
 	{
-		for(int i=0;i<80;i++)
+		for(int i=0;i<NPCMAX;i++)
 		{
 			if(npc[i].type==npctype.NONE) continue;
 			if(i==n) continue;
