@@ -37,13 +37,6 @@ namespace Spine
         public bool Loop { get; set; }
         public float TimeScale { get; set; } = 1;
         public float TrackTime { get; set; }
-
-        // the scripts use both spellings: one value
         public float MixDuration { get; set; }
-        public float mixDuration
-        {
-            get => MixDuration;
-            set => MixDuration = value;
-        }
     }
 }

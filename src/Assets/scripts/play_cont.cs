@@ -497,7 +497,7 @@ public class play_cont : MonoBehaviour
                     sound1.PlaySound(se_name.WAVE2);
                     general1.pdata.cont_lr_analog = 0;
                     general1.pdata.fan_get_count_in_jump = 0;
-                    player_anim.state.SetAnimation(0, "landing", false).mixDuration = 0.2f;
+                    player_anim.state.SetAnimation(0, "landing", false).MixDuration = 0.2f;
                     general1.pdata.oneshot_animation_cnt = 30;
                     //スコアをチェック
                     if (general1.pdata.score[1] < general1.pdata.ride_num)
@@ -873,7 +873,7 @@ public class play_cont : MonoBehaviour
                 if (tutorial_cnt == 90)
                 {
                     sp_guide.SetActive(true);
-                    sp_guide.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "swipe_right", true).mixDuration = 0f;
+                    sp_guide.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "swipe_right", true).MixDuration = 0f;
                     sp_guide.transform.localScale = new Vector3(0, 0, 1);
                     sp_guide.transform.DOScale(new Vector3(100f, 100f, 1f), 0.2f);
                     sp_guide.transform.localPosition = new Vector3(0, tutorial_window_y, -100);
@@ -898,7 +898,7 @@ public class play_cont : MonoBehaviour
                     sound1.PlaySound(se_name.BTN3);
                     tutorial_text.GetComponent<Text>().text = " ";
                     sp_guide.SetActive(true);
-                    sp_guide.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "swipe_left", true).mixDuration = 0f;
+                    sp_guide.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "swipe_left", true).MixDuration = 0f;
                     sp_guide.transform.localScale = new Vector3(0, 0, 1);
                     sp_guide.transform.DOScale(new Vector3(100f, 100f, 1f), 0.2f);
                     tutorial_text.SetActive(true);
@@ -922,7 +922,7 @@ public class play_cont : MonoBehaviour
                     tutorial_text.GetComponent<Text>().text = general1.string_localize("その[調子:ちょうし]", "Good !", "很好", "很好", "좋아요", "C'est cool");
                     tutorial_text.SetActive(true);
                     sp_guide.SetActive(true);
-                    sp_guide.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "swipe_right", true).mixDuration = 0f;
+                    sp_guide.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "swipe_right", true).MixDuration = 0f;
                     sp_guide.transform.localScale = new Vector3(0, 0, 1);
                     sp_guide.transform.DOScale(new Vector3(100f, 100f, 1f), 0.2f);
                     tutorial_mode += 1;
@@ -952,7 +952,7 @@ public class play_cont : MonoBehaviour
                 if (tutorial_cnt == 60)
                 {
                     sp_guide.SetActive(true);
-                    sp_guide.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "swipe_up", true).mixDuration = 0f;
+                    sp_guide.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "swipe_up", true).MixDuration = 0f;
                     sp_guide.transform.localScale = new Vector3(0, 0, 1);
                     sp_guide.transform.DOScale(new Vector3(100f, 100f, 1f), 0.2f);
                     sp_guide.transform.localPosition = new Vector3(0, tutorial_window_y, -100);
@@ -979,7 +979,7 @@ public class play_cont : MonoBehaviour
                     tutorial_text.GetComponent<Text>().text = general1.string_localize("その[調子:ちょうし]", "Good !", "很好", "很好", "좋아요", "C'est cool");
                     tutorial_text.SetActive(true);
                     sp_guide.SetActive(true);
-                    sp_guide.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "swipe_up", true).mixDuration = 0f;
+                    sp_guide.GetComponent<SkeletonAnimation>().state.SetAnimation(0, "swipe_up", true).MixDuration = 0f;
                     sp_guide.transform.localScale = new Vector3(0, 0, 1);
                     sp_guide.transform.DOScale(new Vector3(100f, 100f, 1f), 0.2f);
                     tutorial_mode += 1;

@@ -1872,7 +1872,7 @@ public class wave_controler : MonoBehaviour
 					if(npc[i].cnt==1)
 					{
 						var anim=npc[i].obj.GetComponent<Spine.Unity.SkeletonAnimation>();
-						anim.state.SetAnimation(0, "normal", true).mixDuration = 0.0f;
+						anim.state.SetAnimation(0, "normal", true).MixDuration = 0.0f;
 						npc[i].obj.transform.localScale=new Vector3(-80,80,1);
 						npc[i].prm1=0;
 						npc[i].hiton=false;
@@ -1951,7 +1951,7 @@ npc[i].obj.transform.localPosition+new Vector3(0,-30,-1),1.0f,80.0f,0,0,root);
 					if(npc[i].cnt==1)
 					{
 						var anim=npc[i].obj.GetComponent<Spine.Unity.SkeletonAnimation>();
-						anim.state.SetAnimation(0, "normal", true).mixDuration = 0.0f;
+						anim.state.SetAnimation(0, "normal", true).MixDuration = 0.0f;
 						npc[i].obj.transform.localScale=new Vector3(80,80,1);
 						npc[i].prm1=0;
 						npc[i].hiton=false;
@@ -2353,7 +2353,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 				if(npc[i].cnt==60)
 				{
 					var anim=npc[i].obj.GetComponent<Spine.Unity.SkeletonAnimation>();
-					anim.state.SetAnimation(0, "mato_up", false).mixDuration = 0f;
+					anim.state.SetAnimation(0, "mato_up", false).MixDuration = 0f;
 				}
 				if(npc[i].cnt==90)
 				{
