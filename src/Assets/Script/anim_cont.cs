@@ -193,7 +193,7 @@ public class anim_cont : MonoBehaviour {
 			break;
 
 		case efftype.SPLASH_CHAKUSUI:
-			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_chakusui")) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_chakusui"));
 			effdata[n].transf = effdata[n].obj.transform;
 			effdata[n].transf.parent = parent.transform;
 			effdata[n].transf.localPosition = pos1;
@@ -226,7 +226,7 @@ public class anim_cont : MonoBehaviour {
 			break;
 
 		case efftype.SPLASH_ROCK1:
-			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_rock_sp")) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_rock_sp"));
 			effdata[n].transf = effdata[n].obj.transform;
 			effdata[n].transf.parent = parent.transform;
 			effdata[n].transf.localPosition = pos1;
@@ -244,7 +244,7 @@ public class anim_cont : MonoBehaviour {
 			break;
 
 		case efftype.SPLASH_FISH:
-			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_fish_sp")) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_fish_sp"));
 			effdata[n].transf = effdata[n].obj.transform;
 			effdata[n].transf.parent = parent.transform;
 			effdata[n].transf.localPosition = pos1;
@@ -302,7 +302,7 @@ public class anim_cont : MonoBehaviour {
 			break;
 
 		case efftype.FIRE_GET:
-			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_fire")) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_fire"));
 			effdata[n].transf = effdata[n].obj.transform;
 			effdata[n].transf.parent = parent.transform;
 			effdata[n].transf.localPosition = pos1;
@@ -322,7 +322,7 @@ public class anim_cont : MonoBehaviour {
 			break;
 
 		case efftype.FIRE_UMIBOUZU_DEATH:
-			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_fire")) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_fire"));
 			effdata[n].transf = effdata[n].obj.transform;
 			effdata[n].transf.parent = parent.transform;
 			effdata[n].transf.localPosition = pos1;
@@ -332,7 +332,7 @@ public class anim_cont : MonoBehaviour {
 			break;
 
 		case efftype.POINT_PLAY:
-			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_number")) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_number"));
 			effdata[n].transf = effdata[n].obj.transform;
 			effdata[n].transf.parent = parent.transform;
 			if(pos1.x<-general1.PLAYER_LIMITX+48){ pos1.x=-general1.PLAYER_LIMITX+48; }
@@ -345,7 +345,7 @@ public class anim_cont : MonoBehaviour {
 			break;
 
 		case efftype.POINT_COMBO:
-			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_number")) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_number"));
 			effdata[n].transf = effdata[n].obj.transform;
 			effdata[n].transf.parent = parent.transform;
 			effdata[n].transf.localPosition = pos1;
@@ -356,7 +356,7 @@ public class anim_cont : MonoBehaviour {
 			break;
 
 		case efftype.POINT_RESULT:
-			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_number")) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_number"));
 			effdata[n].transf = effdata[n].obj.transform;
 			effdata[n].transf.parent = parent.transform;
 			effdata[n].transf.localPosition = pos1;
@@ -365,7 +365,7 @@ public class anim_cont : MonoBehaviour {
 			break;
 
 		case efftype.COMBO_NUMBER:
-			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_combo_num")) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_combo_num"));
 			effdata[n].transf = effdata[n].obj.transform;
 			effdata[n].transf.parent = parent.transform;
 			pos1.z=-100f-prm1*0.01f;
@@ -387,7 +387,7 @@ public class anim_cont : MonoBehaviour {
 		case efftype.TSURU:
 			pos1=new Vector3(Random.Range(-40f,40f)+440f,Random.Range(-40f,40f)+280f,0f);
 			effdata[n].speed = new Vector2(-18f,6f);
-			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_tsuru")) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_tsuru"));
 			effdata[n].transf = effdata[n].obj.transform;
 			effdata[n].transf.parent = parent.transform;
 			effdata[n].transf.localPosition = pos1;
@@ -405,7 +405,7 @@ public class anim_cont : MonoBehaviour {
 			break;
 
 		case efftype.KAMINARI:
-			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_kaminari")) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_kaminari"));
 			effdata[n].transf = effdata[n].obj.transform;
 			effdata[n].transf.parent = parent.transform;
 			effdata[n].transf.localPosition = new Vector3(0f,560f,0f);
@@ -490,7 +490,7 @@ public class anim_cont : MonoBehaviour {
 			break;
 
 		case efftype.CLOUD2:
-			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_cloudblack")) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_cloudblack"));
 			effdata[n].transf = effdata[n].obj.transform;
 			effdata[n].transf.parent = parent.transform;
 			effdata[n].transf.localPosition = pos1;
@@ -499,7 +499,7 @@ public class anim_cont : MonoBehaviour {
 			break;
 
 		case efftype.MENU_CLOUD:
-			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_cloud_title")) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(Resources.Load<GameObject>("pf_cloud_title"));
 			effdata[n].transf = effdata[n].obj.transform;
 			effdata[n].transf.parent = parent.transform;
 			effdata[n].transf.localPosition = pos1;
@@ -512,7 +512,7 @@ public class anim_cont : MonoBehaviour {
 			break;
 
 		case efftype.DEBUG_DOT:
-			effdata[n].obj = GameObject.Instantiate(pf_sprite) as GameObject;
+			effdata[n].obj = GameObject.Instantiate(pf_sprite);
 			effdata[n].render = effdata[n].obj.GetComponent<SpriteRenderer>();
 			effdata[n].render.color = new Color(0f,1f,0f,1f);
 			effdata[n].render.sprite = general1.sprite_menu(1,"dummy");
@@ -527,7 +527,7 @@ public class anim_cont : MonoBehaviour {
 	}
 
 	private void effdata_set_sprite(int n , Vector3 pos1 , GameObject parent){
-		effdata[n].obj = GameObject.Instantiate(pf_sprite) as GameObject;
+		effdata[n].obj = GameObject.Instantiate(pf_sprite);
 		effdata[n].render = effdata[n].obj.GetComponent<SpriteRenderer>();
 		effdata[n].render.sortingOrder=0;
 		effdata[n].transf = effdata[n].obj.transform;

@@ -234,7 +234,7 @@ public class play_cont : MonoBehaviour
             case stagename.kanagawa: break;
             case stagename.moonlight: bonus_chidori(); break;
             case stagename.redfuji: combo_routine(); break;
-            case stagename.night: { break; }
+            case stagename.night: break;
         }
         disp_player();
         score_disp();
@@ -502,8 +502,7 @@ public class play_cont : MonoBehaviour
                     //スコアをチェック
                     if (general1.pdata.score[1] < general1.pdata.ride_num)
                     {
-                        int add_score1 = (general1.pdata.ride_num - general1.pdata.score[1]);
-                        general1.pdata.score[0] += add_score1;
+                        general1.pdata.score[0] += general1.pdata.ride_num - general1.pdata.score[1];
                         general1.pdata.score[1] = general1.pdata.ride_num;
                     }
                     anim_cont1.effect_set(efftype.SPLASH_CHAKUSUI, new Vector3(general1.pdata.ch_pos.x + 68f * Mathf.Cos((general1.pdata.ch_angle - 90f) * RADIAN), general1.pdata.ch_pos.y + 68f * Mathf.Sin((general1.pdata.ch_angle - 90f) * RADIAN) - wave_cont1.base_y_player_on(), 0.01f), 1, general1.ch_param[chnum].eff_scale, theta2 - 90, 0, general1.pdata.wave_dummy_obj);
@@ -771,17 +770,17 @@ public class play_cont : MonoBehaviour
     {
         if (general1.pdata.flg_pause == true)
         {
-            panel_quit.transform.localPosition = new Vector3(0, panel_quit.transform.localPosition.y + (general1.panel_quit_pos.y - panel_quit.transform.localPosition.y) * 0.25f, 0); ;
+            panel_quit.transform.localPosition = new Vector3(0, panel_quit.transform.localPosition.y + (general1.panel_quit_pos.y - panel_quit.transform.localPosition.y) * 0.25f, 0);
         }
         else
         {
-            panel_quit.transform.localPosition = new Vector3(0, panel_quit.transform.localPosition.y + (general1.panel_quit_pos.y + 224f - panel_quit.transform.localPosition.y) * 0.25f, 0); ;
+            panel_quit.transform.localPosition = new Vector3(0, panel_quit.transform.localPosition.y + (general1.panel_quit_pos.y + 224f - panel_quit.transform.localPosition.y) * 0.25f, 0);
         }
     }
 
     void result_disp()
     {
-        if ((int)general1.pdata.stage == 0)
+        if (general1.pdata.stage == stagename.kanagawa)
         {
             result_board = Instantiate(Resources.Load<GameObject>("pf_result1"));
             result_board.transform.parent = root.transform;
@@ -827,7 +826,7 @@ public class play_cont : MonoBehaviour
             result_board.transform.Find("newrecord").gameObject.SetActive(false);
             text_newrecord.SetActive(false);
         }
-        (result_board.transform.Find("medal")).gameObject.GetComponent<SpriteRenderer>().sprite = general1.your_medal(general1.pdata.stage, general1.pdata.score[0]);
+        result_board.transform.Find("medal").gameObject.GetComponent<SpriteRenderer>().sprite = general1.your_medal(general1.pdata.stage, general1.pdata.score[0]);
     }
 
 

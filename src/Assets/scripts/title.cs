@@ -860,7 +860,7 @@ public class title : MonoBehaviour {
         body_data += "OS       : " + SystemInfo.operatingSystem + "\n";
         body_data += "Ver      : " + ver1 + "\n";
         body_data += "Language : " + Application.systemLanguage.ToString() + "\n";
-        body_data = (Uri.EscapeDataString(body_data));
+        body_data = Uri.EscapeDataString(body_data);
         Application.OpenURL("mailto:support@mail.example?subject=UkiyoWave&body=" + body_data);
 
     }

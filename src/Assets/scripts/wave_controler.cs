@@ -97,10 +97,6 @@ public class wave_controler : MonoBehaviour
 	Vector3[]	fan_first_pos=new Vector3[5];
 
 	
-	public wave_controler()
-	{
-	}
-	
 	void Start()
 	{
 		general1	=GameObject.Find("main_controler").GetComponent<general>();
@@ -123,7 +119,7 @@ public class wave_controler : MonoBehaviour
 		waved=new wave_info[W_ALOT];
 		for(int i=0;i<W_ALOT;i++)
 		{
-			waved[i].waveobj=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_wave"));
+			waved[i].waveobj=Instantiate(	Resources.Load<GameObject>("pf_wave"));
 			waved[i].waveobj.transform.parent=root.transform;
 			waved[i].waveobj.SetActive(false);
 		}
@@ -299,14 +295,14 @@ public class wave_controler : MonoBehaviour
 		}
 		if(stage_data1.wave_pat[i].on_npc==npcset.FISHx3)
 		{
-			npc_form(npctype.FISH1,array_num,waved[array_num].num,(int)10,NO_PARENT);
-			npc_form(npctype.FISH1,array_num,waved[array_num].num,(int)15,NO_PARENT);
-			npc_form(npctype.FISH1,array_num,waved[array_num].num,(int)20,NO_PARENT);
+			npc_form(npctype.FISH1,array_num,waved[array_num].num,10,NO_PARENT);
+			npc_form(npctype.FISH1,array_num,waved[array_num].num,15,NO_PARENT);
+			npc_form(npctype.FISH1,array_num,waved[array_num].num,20,NO_PARENT);
 		}
 
 		if(stage_data1.wave_pat[i].on_npc==npcset.OCTOPUS)
 		{
-			npc_form(npctype.OCTOPUS,array_num,waved[array_num].num,(int)17,NO_PARENT);
+			npc_form(npctype.OCTOPUS,array_num,waved[array_num].num,17,NO_PARENT);
 		}
 		if(stage_data1.wave_pat[i].on_npc==npcset.FANx3)
 		{
@@ -335,7 +331,7 @@ public class wave_controler : MonoBehaviour
 		}
 		if(stage_data1.wave_pat[i].on_npc==npcset.ROCK_DOUBLE)
 		{
-			npc_form(npctype.ROCK_DOUBLE,array_num,waved[array_num].num,(int)15,NO_PARENT);
+			npc_form(npctype.ROCK_DOUBLE,array_num,waved[array_num].num,15,NO_PARENT);
 			npc_form(npctype.ROCK_CHIDORI1,array_num,waved[array_num].num,460,NO_PARENT);
 			npc_form(npctype.ROCK_CHIDORI1,array_num,waved[array_num].num,540,NO_PARENT);
 			npc_form(npctype.ROCK_CHIDORI1,array_num,waved[array_num].num,600,NO_PARENT);
@@ -359,19 +355,19 @@ public class wave_controler : MonoBehaviour
 		}
 		if(stage_data1.wave_pat[i].on_npc==npcset.HEIKEx3)
 		{
-			npc_form(npctype.HEIKE,array_num,waved[array_num].num,(int)10,NO_PARENT);
-			npc_form(npctype.HEIKE,array_num,waved[array_num].num,(int)15,NO_PARENT);
-			npc_form(npctype.HEIKE,array_num,waved[array_num].num,(int)20,NO_PARENT);
+			npc_form(npctype.HEIKE,array_num,waved[array_num].num,10,NO_PARENT);
+			npc_form(npctype.HEIKE,array_num,waved[array_num].num,15,NO_PARENT);
+			npc_form(npctype.HEIKE,array_num,waved[array_num].num,20,NO_PARENT);
 		}
 		if(stage_data1.wave_pat[i].on_npc==npcset.UMIBOUZU)
 		{
 			if(wave_flip==1)
 			{
-				npc_form(npctype.UMIBOUZU,array_num,waved[array_num].num,(int)9,NO_PARENT);
+				npc_form(npctype.UMIBOUZU,array_num,waved[array_num].num,9,NO_PARENT);
 			}
 			else
 			{
-				npc_form(npctype.UMIBOUZU,array_num,waved[array_num].num,(int)21,NO_PARENT);
+				npc_form(npctype.UMIBOUZU,array_num,waved[array_num].num,21,NO_PARENT);
 			}
 		}
 		if(stage_data1.wave_pat[i].on_npc==npcset.FIRE_ENDLESS)
@@ -668,7 +664,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].dy		=-88;
 			npc[array_num].prm1		=Random.Range(1,60);
 
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_fish"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_fish"));
 			npc[array_num].hiton	=false;
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=Vector3.zero;
@@ -681,7 +677,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].point	=point;
 			npc[array_num].dy		=0;
 
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_octopus"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_octopus"));
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=new Vector3(-200,-200,100);
 			npc[array_num].obj.transform.localScale		=new Vector3(0,0,0);
@@ -696,7 +692,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].point	=point;
 			npc[array_num].dy		=0;
 
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_hittest"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_hittest"));
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=new Vector3(-200,-200,100);
 			npc[array_num].obj.transform.localScale		=new Vector3(100,100,0);
@@ -704,7 +700,7 @@ public class wave_controler : MonoBehaviour
 			anim.state.SetAnimation(0, "animation", true).TimeScale = 1f;
 			npc[array_num].obj.SetActive(true);
 
-			npc[array_num].obj_sub[0]		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj_sub[0]		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			npc[array_num].obj_sub[0].GetComponent<SpriteRenderer>().sprite	=general1.sprite_menu(1,"boat_hat");
 			npc[array_num].obj_sub[0].SetActive(true);
 			npc[array_num].obj_sub[0].transform.parent		=npc[array_num].obj.transform;
@@ -730,7 +726,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].spd=new Vector2(Random.Range(1.0f,5.0f)*npc[array_num].flip,8);
 			npc[array_num].prm1=0;
 
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			npc[array_num].obj.GetComponent<SpriteRenderer>().sprite	=general1.sprite_menu(1,"fish2");
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=Vector3.zero;
@@ -757,7 +753,7 @@ public class wave_controler : MonoBehaviour
 			{
 				npc[array_num].dy		=400;
 			}
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			if(Random.Range(0,2)==0)
 			{
 				npc[array_num].flip=1;
@@ -782,7 +778,7 @@ public class wave_controler : MonoBehaviour
 		{
 			npc[array_num].point	=point;
 			npc[array_num].dy		=0;
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_fan"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_fan"));
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=fan_first_pos[point];
 			npc[array_num].obj.transform.localScale		=new Vector3(100,100,1);
@@ -795,7 +791,7 @@ public class wave_controler : MonoBehaviour
 		{
 			npc[array_num].point	=point;
 			npc[array_num].dy		=0;
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_fan"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_fan"));
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=fan_first_pos[point];
 			npc[array_num].obj.transform.localScale		=new Vector3(100,100,1);
@@ -809,7 +805,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].point	=point;
 			npc[array_num].dy		=0;
 			npc[array_num].cnt		=Random.Range(0, 30);
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_oiwa"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_oiwa"));
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=fan_first_pos[point];
 			npc[array_num].obj.transform.localScale		=new Vector3(100,100,1);
@@ -821,7 +817,7 @@ public class wave_controler : MonoBehaviour
 			//決めた点から移動(1つのみ)
 			if(waved[w_array_num].active==false) {	return; }
 			npc[array_num].dy		=-160;
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			if(general1.pdata.stage==stagename.kanagawa ||
 				general1.pdata.stage==stagename.moonlight ||
 				general1.pdata.stage==stagename.redfuji)
@@ -833,7 +829,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].obj.SetActive(false);
 			npc[array_num].obj.transform.localScale		=new Vector3(1.2f,1,1);
 
-			npc[array_num].obj_sub[0]		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj_sub[0]		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			npc[array_num].obj_sub[0].GetComponent<SpriteRenderer>().sprite	=Resources.Load<Sprite>("image/dummy");
 			npc[array_num].obj_sub[0].GetComponent<SpriteRenderer>().color	=new Color(0,0,0,0);
 			npc[array_num].obj_sub[0].SetActive(true);
@@ -844,7 +840,7 @@ public class wave_controler : MonoBehaviour
 			//決めた点から移動(1つのみ)
 			if(waved[w_array_num].active==false) {	return; }
 			npc[array_num].dy		=-160;
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			if(general1.pdata.stage==stagename.kanagawa ||
 				general1.pdata.stage==stagename.moonlight ||
 				general1.pdata.stage==stagename.redfuji)
@@ -856,7 +852,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].obj.SetActive(false);
 			npc[array_num].obj.transform.localScale		=new Vector3(-1.2f,1,1);
 
-			npc[array_num].obj_sub[0]		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj_sub[0]		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			npc[array_num].obj_sub[0].GetComponent<SpriteRenderer>().sprite	=Resources.Load<Sprite>("image/dummy");
 			npc[array_num].obj_sub[0].GetComponent<SpriteRenderer>().color	=new Color(0,0,0,0);
 			npc[array_num].obj_sub[0].SetActive(true);
@@ -867,7 +863,7 @@ public class wave_controler : MonoBehaviour
 			//決めた点から移動(1つのみ)
 			if(waved[w_array_num].active==false) {	return; }
 			npc[array_num].dy		=-160;
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			if(general1.pdata.stage==stagename.kanagawa ||
 				general1.pdata.stage==stagename.moonlight ||
 				general1.pdata.stage==stagename.redfuji)
@@ -879,7 +875,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].obj.SetActive(false);
 			npc[array_num].obj.transform.localScale		=new Vector3(-1.2f,1,1);
 
-			npc[array_num].obj_sub[0]		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj_sub[0]		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			npc[array_num].obj_sub[0].GetComponent<SpriteRenderer>().sprite	=Resources.Load<Sprite>("image/dummy");
 			npc[array_num].obj_sub[0].GetComponent<SpriteRenderer>().color	=new Color(0,0,0,0);
 			npc[array_num].obj_sub[0].SetActive(true);
@@ -893,7 +889,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].dy		=0;
 			npc[array_num].prm1		=0;
 
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			npc[array_num].obj.GetComponent<SpriteRenderer>().sprite	=Resources.Load<Sprite>("image/rock1");
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=new Vector3(-200,-200,100);
@@ -908,7 +904,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].prm1	=point;
 			npc[array_num].hiton=true;
 			npc[array_num].spd=Vector3.zero;
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			npc[array_num].obj.GetComponent<SpriteRenderer>().sprite	=general1.sprite_menu(1,"chidori1");
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=new Vector3(Random.Range(100.0f,300.0f),1000,0);
@@ -931,14 +927,14 @@ public class wave_controler : MonoBehaviour
 				npc[array_num].flip=-1;
 			}
 
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			npc[array_num].obj.GetComponent<SpriteRenderer>().sprite	=general1.sprite_menu(1,"boat1");
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=new Vector3(0,0,0);
 			npc[array_num].obj.transform.localScale		=new Vector3(0.8f*npc[array_num].flip,0.8f,1);
 			npc[array_num].obj.SetActive(true);
 
-			npc[array_num].obj_sub[0]		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj_sub[0]		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			npc[array_num].obj_sub[0].GetComponent<SpriteRenderer>().sprite	=general1.sprite_menu(1,"boat_hat");
 			npc[array_num].obj_sub[0].transform.parent	=npc[array_num].obj.transform;
 			npc[array_num].obj_sub[0].transform.localScale=new Vector3(1,1,1);
@@ -953,7 +949,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].dx		=0.5f;//0.0f:左端 1.0f:右端
 			npc[array_num].dy		=0;
 			npc[array_num].prm1		=0;
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_azarashi"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_azarashi"));
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=new Vector3(0,-2000,100);
 			npc[array_num].obj.transform.localScale		=new Vector3(0,0,0);
@@ -970,7 +966,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].dy		=-88;
 			npc[array_num].prm1		=Random.Range(1,60);
 
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_heike"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_heike"));
 			npc[array_num].hiton	=false;
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=Vector3.zero;
@@ -995,7 +991,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].dy		=0;
 			npc[array_num].prm1		=point;
 
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_heike_woman"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_heike_woman"));
 			var anim2=npc[array_num].obj.GetComponent<Spine.Unity.SkeletonAnimation>();
 			anim2.state.SetAnimation(0,  "woman"+string.Format("{0:0}",array_num%3+1),  true).TimeScale = 1f;
 			npc[array_num].obj.transform.localScale		=new Vector3(-130*npc[array_num].flip,130,1);
@@ -1013,7 +1009,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].prm1		=0;
 			npc[array_num].prm2		=0;
 
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_sprite"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_sprite"));
 			npc[array_num].obj.GetComponent<SpriteRenderer>().sprite	
 			=general1.sprite_menu(2,"bouzu");
 			npc[array_num].obj.transform.parent	=root.transform;
@@ -1041,7 +1037,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].prm1		=Random.Range(0,10000);
 			npc[array_num].hiton	=false;
 
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_fire"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_fire"));
 			var anim=npc[array_num].obj.GetComponent<Spine.Unity.SkeletonAnimation>();
 			anim.state.SetAnimation(0, "normal", true).TimeScale = 2f;
 			npc[array_num].obj.transform.parent	=root.transform;
@@ -1067,7 +1063,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].prm1		=0;
 			npc[array_num].hiton	=false;
 
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_fire"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_fire"));
 			var anim=npc[array_num].obj.GetComponent<Spine.Unity.SkeletonAnimation>();
 			anim.state.SetAnimation(0, "normal", true).TimeScale = 2f;
 			npc[array_num].obj.transform.parent	=root.transform;
@@ -1082,7 +1078,7 @@ public class wave_controler : MonoBehaviour
 			npc[array_num].point	=point;
 			npc[array_num].dx		=120;
 			npc[array_num].dy		=-400;
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_yoichi"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_yoichi"));
 			var anim=npc[array_num].obj.GetComponent<Spine.Unity.SkeletonAnimation>();
 			anim.state.SetAnimation(0, "mato_nashi", true).TimeScale = 1f;
 			npc[array_num].obj.transform.parent	=root.transform;
@@ -1094,7 +1090,7 @@ public class wave_controler : MonoBehaviour
 		if(type==npctype.WING1)
 		{
 			npc[array_num].point	=point;
-			npc[array_num].obj		=(GameObject)Instantiate(	Resources.Load<GameObject>("pf_wing"));
+			npc[array_num].obj		=Instantiate(	Resources.Load<GameObject>("pf_wing"));
 			npc[array_num].obj.transform.parent	=root.transform;
 			npc[array_num].obj.transform.localPosition	=wing_set_pos[point];
 			npc[array_num].obj.transform.localScale		=new Vector3(0,0,1);

@@ -313,7 +313,7 @@ public class wave_draw1 : MonoBehaviour
             splash_dx[i] = 0;
             splash_on[i] = false;
 
-            if ((int)general1.pdata.stage == (int)stagename.kanagawa || general1.pdata.stage == stagename.moonlight || general1.pdata.stage == stagename.redfuji)
+            if (general1.pdata.stage == stagename.kanagawa || general1.pdata.stage == stagename.moonlight || general1.pdata.stage == stagename.redfuji)
             {
                 switch (splash_pat[i])
                 {
