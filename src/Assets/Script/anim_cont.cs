@@ -114,7 +114,7 @@ public class anim_cont : MonoBehaviour {
 
 	public void effect_set(efftype type,Vector3 pos1,float flip,float scale1,float rotate1,int prm1,GameObject parent)
 	{
-		if(pos1.x<-general1.SC_WIDTH/2f || pos1.x>general1.SC_WIDTH/2f){	//サポートウィンドウの範囲内かどうか判定します
+		if(pos1.x<-general1.SC_WIDTH/2f || pos1.x>general1.SC_WIDTH/2f){	//画面の範囲内かどうか判定します
 			return;
 		}
 
@@ -860,8 +860,8 @@ public class anim_cont : MonoBehaviour {
 				break;
 
 			case efftype.ROCK_HIT:
-				float ix=1.3f+effdata[n].cnt/200f;
-				effdata[n].transf.localScale = new Vector3(ix , ix , 1f);
+				float hit_scale=1.3f+effdata[n].cnt/200f;
+				effdata[n].transf.localScale = new Vector3(hit_scale , hit_scale , 1f);
 				if(effdata[n].cnt<30){ effdata[n].render.color = new Color(1f,1f,1f,1f); }
 				else{ effdata[n].render.color = new Color(1f,1f,1f,(60-effdata[n].cnt)/30f); }
 				if(effdata[n].cnt==60){ delete_effect_num(n); }

@@ -223,11 +223,11 @@ public class main_cont : MonoBehaviour
 
         //左右
         float now = general1.pdata.touch_pos_now[0].x;
-        float onsei = general1.pdata.touch_pos_analog_origin.x;
+        float origin = general1.pdata.touch_pos_analog_origin.x;
 
         //仮想コントローラデータ_press
-        if (now < onsei - SWITCH_RANGE) general1.pdata.cont_lr = -1;
-        if (now > onsei + SWITCH_RANGE) general1.pdata.cont_lr = 1;
+        if (now < origin - SWITCH_RANGE) general1.pdata.cont_lr = -1;
+        if (now > origin + SWITCH_RANGE) general1.pdata.cont_lr = 1;
 
         float distance = (general1.pdata.touch_pos_now[0].x - general1.pdata.touch_pos_analog_origin.x) / SWITCH_RANGE / 2f;
 
@@ -257,13 +257,13 @@ public class main_cont : MonoBehaviour
         const float SWITCH_RANGE_UD = 32f;//上下の切り替わり範囲
 
         //UP
-        if (general1.pdata.touch_pos_now[0].y > (general1.pdata.touch_pos_now[4].y + SWITCH_RANGE_UD) && now > onsei - SWITCH_RANGE_UD && now < onsei + SWITCH_RANGE_UD)
+        if (general1.pdata.touch_pos_now[0].y > (general1.pdata.touch_pos_now[4].y + SWITCH_RANGE_UD) && now > origin - SWITCH_RANGE_UD && now < origin + SWITCH_RANGE_UD)
         {
             general1.pdata.cont_up = true;
             general1.pdata.cont_up_cnt = 10;
         }
         //DOWN
-        if (general1.pdata.touch_pos_now[0].y < (general1.pdata.touch_pos_now[4].y - SWITCH_RANGE_UD) && now > onsei - SWITCH_RANGE_UD && now < onsei + SWITCH_RANGE_UD)
+        if (general1.pdata.touch_pos_now[0].y < (general1.pdata.touch_pos_now[4].y - SWITCH_RANGE_UD) && now > origin - SWITCH_RANGE_UD && now < origin + SWITCH_RANGE_UD)
         {
             general1.pdata.cont_down = true;
             general1.pdata.cont_down_cnt = 10;
