@@ -28,8 +28,8 @@ public struct playdata
     public Vector3 ch_pos;
     public Vector3 ch_spd;
 
-    public Vector3 ch_pos_sub;  // 移動に使う脱臼プレイヤー位置
-    public Vector3 ch_spd_sub;  // 移動に使う脱臼プレイヤー速度
+    public Vector3 ch_pos_sub;  // 移動に使う仮のプレイヤー位置
+    public Vector3 ch_spd_sub;  // 移動に使う仮のプレイヤー速度
 
     // プレイヤー向き
     public float ch_flip;
@@ -42,7 +42,7 @@ public struct playdata
     // プレイヤーがヒットしたとき、波面の最終接触位置
     public Vector3 ch_hit_pos;
 
-    // プレイヤーが波に着水したときに、aａaの予定数を出しておき順番に再生する
+    // プレイヤーが波に着水したときに、波音の待ち時間を出しておき順番に再生する
     public int wave_sound_wait;
 
     // プレイヤーが飛んでいるかどうか　飛行アニメーションのため
@@ -60,7 +60,7 @@ public struct playdata
     public int touch_ban_frame;
 
 
-    // タッチ情報のアラート
+    // タッチしている指の本数
     public int touch_alot;
     public Vector2[] touch_pos_now;
 
@@ -95,8 +95,7 @@ public struct playdata
     public player_status pstatus;
 
 
-    // スコア pointer　０，総合　１，２，波　３、ファン　４，飛天の術　５、あざらし　6  トビウオ　7　ふわ飛び　8　ガジャール   9 あみだ 10 傘飛行　11　平知盛 12 クロトビ　
-    // 19まで　1L=1万点丸め表示　1kL=1000
+    // スコア pointer　添字は score_genre　19まで
         public int[] score;
 
     // 新記録の時にこのフラグがon
@@ -110,7 +109,7 @@ public struct playdata
     public bool flg_pause;
 
     // フェードイン、フェードアウトのタイミング　アニメーション制御に利用
-    public bool flg_fade; // fadeslant
+    public bool flg_fade;
     public float fade_alpha;
 
     // プレイヤーの水滴の色；反射する色
@@ -132,8 +131,8 @@ public struct playdata
     // コンボ演出のためにコンボの倍率を表示するフラグを
     public bool disp_combo_point;
 
-    // 燃ゾウ炎の個数
-    public int fire_stock; // 0-3 3コストックになる　
+    // 取った鬼火の数（魂のストック）
+    public int fire_stock; // 0-99
 
     // waveオブジェクト
     public GameObject wave_dummy_obj;

@@ -62,7 +62,7 @@ public class iap_controler : MonoBehaviour, IStoreListener
 
         builder.AddProduct(PRODUCT_NON_CONSUMABLE1, ProductType.NonConsumable, ids);
 
-        // IAUnityPurchasingの初期化
+        // UnityPurchasingの初期化
         UnityPurchasing.Initialize(this, builder);
     }
 

@@ -1089,7 +1089,7 @@ public class play_cont : MonoBehaviour
                 anim_cont1.effect_set(efftype.CLOUD2, new Vector3(0, 460f, 90), 1f, 1.3f, 0f, 0, root);
                 anim_cont1.effect_set(efftype.CLOUD2, new Vector3(160, 400f, 90), 1f, 1.3f, 0f, 0, root);
                 general1.pdata.splash_color = new Color(0.5f, 0.5f, 0.55f, 1.0f);
-                //フルブルームゲージ
+                //鬼火ゲージ
                 general1.pdata.fire_stock = 0;
                 fire_gauge = Instantiate(Resources.Load<GameObject>("pf_fire"));
                 fire_gauge.transform.parent = root.transform;

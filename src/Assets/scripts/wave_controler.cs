@@ -2659,7 +2659,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 			//笠キャラクター
 			if(general1.save1.character==3)
 			{
-				//まず横幅でHANTEIチェック
+				//まず横幅で判定チェック
 				if(Mathf.Abs(general1.pdata.ch_hit_pos.x-npc[i].obj.transform.localPosition.x)<72)
 				{
 					//判定横幅にいたら高さをチェック
@@ -2681,7 +2681,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 
 			Vector3		dist=(general1.pdata.ch_pos-npc[i].obj.transform.localPosition)/1.2f;
 			//一個目の岩
-			//まず横幅でHANTEIチェック
+			//まず横幅で判定チェック
 			if(Mathf.Abs(general1.pdata.ch_hit_pos.x-
 			(npc[i].obj.transform.localPosition.x-130))<88)
 			{
@@ -2700,7 +2700,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 				}
 			}
 			//二個目の岩
-			//まず横幅でHANTEIチェック
+			//まず横幅で判定チェック
 			if(Mathf.Abs(general1.pdata.ch_hit_pos.x-
 			(npc[i].obj.transform.localPosition.x+150))<80)
 			{
