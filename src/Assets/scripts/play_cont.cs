@@ -500,10 +500,10 @@ public class play_cont : MonoBehaviour
                     player_anim.state.SetAnimation(0, "landing", false).MixDuration = 0.2f;
                     general1.pdata.oneshot_animation_cnt = 30;
                     //スコアをチェック
-                    if (general1.pdata.score[1] < general1.pdata.ride_num)
+                    if (general1.pdata.score[(int)score_genre.COUNT_WAVE] < general1.pdata.ride_num)
                     {
-                        general1.pdata.score[0] += general1.pdata.ride_num - general1.pdata.score[1];
-                        general1.pdata.score[1] = general1.pdata.ride_num;
+                        general1.pdata.score[(int)score_genre.SCORE_TOTAL] += general1.pdata.ride_num - general1.pdata.score[(int)score_genre.COUNT_WAVE];
+                        general1.pdata.score[(int)score_genre.COUNT_WAVE] = general1.pdata.ride_num;
                     }
                     anim_cont1.effect_set(efftype.SPLASH_CHAKUSUI, new Vector3(general1.pdata.ch_pos.x + 68f * Mathf.Cos((general1.pdata.ch_angle - 90f) * RADIAN), general1.pdata.ch_pos.y + 68f * Mathf.Sin((general1.pdata.ch_angle - 90f) * RADIAN) - wave_cont1.base_y_player_on(), 0.01f), 1, general1.ch_param[chnum].eff_scale, theta2 - 90, 0, general1.pdata.wave_dummy_obj);
                     float shortlng = 48f - lng2;
@@ -529,9 +529,9 @@ public class play_cont : MonoBehaviour
                         combo_routine();
                     }
                     //新記録？
-                    if (general1.pdata.score[0] > general1.save1.hiscore[(int)general1.pdata.stage])
+                    if (general1.pdata.score[(int)score_genre.SCORE_TOTAL] > general1.save1.hiscore[(int)general1.pdata.stage])
                     {
-                        general1.save1.hiscore[(int)general1.pdata.stage] = general1.pdata.score[0];
+                        general1.save1.hiscore[(int)general1.pdata.stage] = general1.pdata.score[(int)score_genre.SCORE_TOTAL];
                         general1.pdata.flg_new_record = true;
                         general1.data_save();
                     }
@@ -710,15 +710,15 @@ public class play_cont : MonoBehaviour
 
     void score_disp()
     {
-        if (general1.pdata.score[0] > 9999)
+        if (general1.pdata.score[(int)score_genre.SCORE_TOTAL] > 9999)
         {
-            general1.pdata.score[0] = 9999;
+            general1.pdata.score[(int)score_genre.SCORE_TOTAL] = 9999;
         }
-        if (scdisp == general1.pdata.score[0]) return;
+        if (scdisp == general1.pdata.score[(int)score_genre.SCORE_TOTAL]) return;
         if (general1.pdata.cnt % 2 != 0) return;
-        if (scdisp + 1000 < general1.pdata.score[0]) { scdisp += 800; }
-        if (scdisp + 100 < general1.pdata.score[0]) { scdisp += 50; }
-        else if (scdisp + 20 < general1.pdata.score[0]) { scdisp += 5; }
+        if (scdisp + 1000 < general1.pdata.score[(int)score_genre.SCORE_TOTAL]) { scdisp += 800; }
+        if (scdisp + 100 < general1.pdata.score[(int)score_genre.SCORE_TOTAL]) { scdisp += 50; }
+        else if (scdisp + 20 < general1.pdata.score[(int)score_genre.SCORE_TOTAL]) { scdisp += 5; }
         else { scdisp += 1; }
         general1.set_pf_number(scdisp, false, pf_score, Color.white, true);
     }
@@ -728,7 +728,7 @@ public class play_cont : MonoBehaviour
     {
         if (general1.pdata.ch_pos.y < 240 && chidori_bonus > 0)
         {
-            general1.pdata.score[0] += chidori_bonus;
+            general1.pdata.score[(int)score_genre.SCORE_TOTAL] += chidori_bonus;
             anim_cont1.effect_set(efftype.POINT_PLAY, new Vector3(160f, 200f, 0), chidori_bonus);
             if (chidori_bonus >= 100)sound1.PlaySound(se_name.BONUS3);
             chidori_stock = 0;
@@ -741,7 +741,7 @@ public class play_cont : MonoBehaviour
             sound1.PlaySound(se_name.CHIDORI);
             anim_cont1.effect_set(efftype.CHIDORI, Vector3.zero, 1f, 1f, 0f, 0, root);
             chidori_bonus += 1;
-            general1.pdata.score[4] += 1;
+            general1.pdata.score[(int)score_genre.COUNT_CHIDORI] += 1;
         }
     }
 
@@ -749,7 +749,7 @@ public class play_cont : MonoBehaviour
     {
         if (general1.pdata.ch_pos.y < 240 && arrow_bonus > 0)
         {
-            general1.pdata.score[0] += arrow_bonus;
+            general1.pdata.score[(int)score_genre.SCORE_TOTAL] += arrow_bonus;
             anim_cont1.effect_set(efftype.POINT_PLAY, new Vector3(160f, 200f, 0), arrow_bonus);
             if (arrow_bonus >= 100) sound1.PlaySound(se_name.BONUS3);
             arrow_stock = 0;
@@ -762,7 +762,7 @@ public class play_cont : MonoBehaviour
             sound1.PlaySound(se_name.ARROW);
             anim_cont1.effect_set(efftype.ARROW, Vector3.zero, 1f, 1f, 0f, 0, root);
             arrow_bonus += 1;
-            general1.pdata.score[13] += 1;
+            general1.pdata.score[(int)score_genre.COUNT_ARROW] += 1;
         }
     }
 
@@ -785,35 +785,35 @@ public class play_cont : MonoBehaviour
             result_board = Instantiate(Resources.Load<GameObject>("pf_result1"));
             result_board.transform.parent = root.transform;
             result_board.transform.localPosition = new Vector3(0, 0, 0);
-            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, 100, -1), 1f, 0.6f, 0f, general1.pdata.score[1], result_board);
-            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, -100, -1), 1f, 0.6f, 0f, general1.pdata.score[3], result_board);
+            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, 100, -1), 1f, 0.6f, 0f, general1.pdata.score[(int)score_genre.COUNT_WAVE], result_board);
+            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, -100, -1), 1f, 0.6f, 0f, general1.pdata.score[(int)score_genre.COUNT_FAN], result_board);
         }
         else if (general1.pdata.stage == stagename.moonlight)
         {
             result_board = Instantiate(Resources.Load<GameObject>("pf_result2"));
             result_board.transform.parent = root.transform;
             result_board.transform.localPosition = new Vector3(0, 0, 0);
-            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, 150, -1), 1f, 0.6f, 0f, general1.pdata.score[1], result_board);
-            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, 30, -1), 1f, 0.6f, 0f, general1.pdata.score[10], result_board);
-            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, -90, -1), 1f, 0.6f, 0f, general1.pdata.score[8], result_board);
-            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, -210, -1), 1f, 0.6f, 0f, general1.pdata.score[4], result_board);
+            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, 150, -1), 1f, 0.6f, 0f, general1.pdata.score[(int)score_genre.COUNT_WAVE], result_board);
+            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, 30, -1), 1f, 0.6f, 0f, general1.pdata.score[(int)score_genre.COUNT_WING], result_board);
+            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, -90, -1), 1f, 0.6f, 0f, general1.pdata.score[(int)score_genre.COUNT_HAT], result_board);
+            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, -210, -1), 1f, 0.6f, 0f, general1.pdata.score[(int)score_genre.COUNT_CHIDORI], result_board);
         }
         else if (general1.pdata.stage == stagename.redfuji)
         {
             result_board = Instantiate(Resources.Load<GameObject>("pf_result3"));
             result_board.transform.parent = root.transform;
             result_board.transform.localPosition = new Vector3(0, 0, 0);
-            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, 100, -1), 1f, 0.6f, 0f, general1.pdata.score[1], result_board);
-            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, -100, -1), 1f, 0.6f, 0f, general1.pdata.score[18], result_board);
+            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, 100, -1), 1f, 0.6f, 0f, general1.pdata.score[(int)score_genre.COUNT_WAVE], result_board);
+            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, -100, -1), 1f, 0.6f, 0f, general1.pdata.score[(int)score_genre.COUNT_COMBOMAX], result_board);
         }
         else if (general1.pdata.stage == stagename.night)
         {
             result_board = Instantiate(Resources.Load<GameObject>("pf_result4"));
             result_board.transform.parent = root.transform;
             result_board.transform.localPosition = new Vector3(0, 0, 0);
-            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, 120, -1), 1f, 0.6f, 0f, general1.pdata.score[1], result_board);
-            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, -30, -1), 1f, 0.6f, 0f, general1.pdata.score[16], result_board);
-            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, -180, -1), 1f, 0.6f, 0f, general1.pdata.score[19], result_board);
+            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, 120, -1), 1f, 0.6f, 0f, general1.pdata.score[(int)score_genre.COUNT_WAVE], result_board);
+            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, -30, -1), 1f, 0.6f, 0f, general1.pdata.score[(int)score_genre.COUNT_YOICHI], result_board);
+            anim_cont1.effect_set(efftype.POINT_RESULT, new Vector3(100, -180, -1), 1f, 0.6f, 0f, general1.pdata.score[(int)score_genre.COUNT_BONUSMAX], result_board);
         }
         //メダルと新記録
         if (general1.pdata.flg_new_record)
@@ -826,7 +826,7 @@ public class play_cont : MonoBehaviour
             result_board.transform.Find("newrecord").gameObject.SetActive(false);
             text_newrecord.SetActive(false);
         }
-        result_board.transform.Find("medal").gameObject.GetComponent<SpriteRenderer>().sprite = general1.your_medal(general1.pdata.stage, general1.pdata.score[0]);
+        result_board.transform.Find("medal").gameObject.GetComponent<SpriteRenderer>().sprite = general1.your_medal(general1.pdata.stage, general1.pdata.score[(int)score_genre.SCORE_TOTAL]);
     }
 
 
@@ -1114,7 +1114,7 @@ public class play_cont : MonoBehaviour
         general1.pdata.combo_count += 1;
         general1.pdata.combo_frame = 180;
         if (general1.pdata.combo_count > 200) general1.pdata.combo_count = 200;
-        if (general1.pdata.score[18] < general1.pdata.combo_count) general1.pdata.score[18] = general1.pdata.combo_count;
+        if (general1.pdata.score[(int)score_genre.COUNT_COMBOMAX] < general1.pdata.combo_count) general1.pdata.score[(int)score_genre.COUNT_COMBOMAX] = general1.pdata.combo_count;
         //ゲージの表示
         combo_gauge.SetActive(true);
         SkeletonAnimation anim1 = combo_gauge.GetComponent<SkeletonAnimation>();
@@ -1140,7 +1140,7 @@ public class play_cont : MonoBehaviour
             {
                 int get_score = general1.combo_score[general1.pdata.combo_count];
                 anim_cont1.effect_set(efftype.POINT_COMBO, general1.combo_disp_pos + new Vector3(0f, -8f, 0), 0f, 0f, 0f, get_score, root);
-                general1.pdata.score[0] += get_score;
+                general1.pdata.score[(int)score_genre.SCORE_TOTAL] += get_score;
                 if (get_score < 100) sound1.PlaySound(se_name.BONUS1);
                 else sound1.PlaySound(se_name.BONUS2);
                 general1.pdata.combo_count = 0;
@@ -1175,8 +1175,8 @@ public class play_cont : MonoBehaviour
         if (general1.pdata.fire_stock == 0) return;
         int get_score = general1.firecombo_score[general1.pdata.fire_stock];
         anim_cont1.effect_set(efftype.POINT_COMBO, general1.combo_disp_pos + new Vector3(0f, -8f, 0), 0f, 0f, 0f, get_score, root);
-        general1.pdata.score[0] += get_score;
-        if (general1.pdata.score[19] < get_score) general1.pdata.score[19] = get_score;
+        general1.pdata.score[(int)score_genre.SCORE_TOTAL] += get_score;
+        if (general1.pdata.score[(int)score_genre.COUNT_BONUSMAX] < get_score) general1.pdata.score[(int)score_genre.COUNT_BONUSMAX] = get_score;
         if (general1.pdata.fire_stock >= 20)
         {
             sound1.PlaySound(se_name.KAMINARI);

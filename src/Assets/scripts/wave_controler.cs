@@ -1221,8 +1221,8 @@ public class wave_controler : MonoBehaviour
 				npc[i].obj.transform.localRotation=Quaternion.Euler(0,0,-1.6f*npc[i].cnt*npc[i].flip);
 				if(npc_circle_collision(i,0,0,30)==true)
 				{
-					general1.pdata.score[6]++;
-					general1.pdata.score[0]+=1;
+					general1.pdata.score[(int)score_genre.COUNT_OCT_FISH]++;
+					general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=1;
 					play_cont1.combo_plus(npc[i].obj.transform.localPosition);
 					sound1.PlaySound(se_name.FISH1);
 					npc_obj_delete(i);
@@ -1276,8 +1276,8 @@ public class wave_controler : MonoBehaviour
 				}
 				if(npc_circle_collision(i,0,0,32)==true)
 				{
-					general1.pdata.score[7]++;
-					general1.pdata.score[0]+=1;
+					general1.pdata.score[(int)score_genre.COUNT_FISHFLYING]++;
+					general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=1;
 					play_cont1.combo_plus(npc[i].obj.transform.localPosition);
 					sound1.PlaySound(se_name.FISH1);
 					npc_obj_delete(i);
@@ -1332,24 +1332,24 @@ public class wave_controler : MonoBehaviour
 
 					//扇を取った回数が3回の時はボーナスポイント
 					general1.pdata.fan_get_count_in_jump++;
-					general1.pdata.score[3]++;
+					general1.pdata.score[(int)score_genre.COUNT_FAN]++;
 					if(general1.pdata.fan_get_count_in_jump==3)
 					{
 						sound1.PlaySound(se_name.COIN);
 						anim_cont1.effect_set(efftype.POINT_PLAY,npc[i].obj.transform.localPosition,100);
-						general1.pdata.score[0]+=100;
+						general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=100;
 					}
 					else if(search_same_onwave(i)==false)
 					{
 						sound1.PlaySound(se_name.COIN);
 						anim_cont1.effect_set(efftype.POINT_PLAY,npc[i].obj.transform.localPosition,30);
-						general1.pdata.score[0]+=30;
+						general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=30;
 					}
 					else
 					{
 						sound1.PlaySound(se_name.COIN);
 						anim_cont1.effect_set(efftype.POINT_PLAY,npc[i].obj.transform.localPosition,10);
-						general1.pdata.score[0]+=10;
+						general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=10;
 					}
 
 
@@ -1400,10 +1400,10 @@ public class wave_controler : MonoBehaviour
 					var anim=npc[i].obj.GetComponent<Spine.Unity.SkeletonAnimation>();
 					anim.state.SetAnimation(0, "close", false).TimeScale = 1.0f;
 
-					general1.pdata.score[3]++;
+					general1.pdata.score[(int)score_genre.COUNT_FAN]++;
 					sound1.PlaySound(se_name.COIN);
 					anim_cont1.effect_set(efftype.POINT_PLAY,npc[i].obj.transform.localPosition,general1.pdata.fan_endless_point);
-					general1.pdata.score[0]+=general1.pdata.fan_endless_point;
+					general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=general1.pdata.fan_endless_point;
 					general1.pdata.fan_endless_point+=5;
 				}
 				if(npc[i].cnt==180)
@@ -1481,21 +1481,21 @@ public class wave_controler : MonoBehaviour
 
 				//扇を取った回数が3回の時はボーナスポイント
 				general1.pdata.fan_get_count_in_jump++;
-				general1.pdata.score[15]++;
+				general1.pdata.score[(int)score_genre.COUNT_OIWA]++;
 				if(general1.pdata.fan_get_count_in_jump==3)
 				{
 					anim_cont1.effect_set(efftype.POINT_PLAY,npc[i].obj.transform.localPosition,100);
-					general1.pdata.score[0]+=100;
+					general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=100;
 				}
 				else if(search_same_onwave(i)==false)
 				{
 					anim_cont1.effect_set(efftype.POINT_PLAY,npc[i].obj.transform.localPosition,30);
-					general1.pdata.score[0]+=30;
+					general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=30;
 				}
 				else
 				{
 					anim_cont1.effect_set(efftype.POINT_PLAY,npc[i].obj.transform.localPosition,10);
-					general1.pdata.score[0]+=10;
+					general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=10;
 				}
 				sound1.PlaySound(se_name.OIWA);
 				npc_obj_delete(i);continue;
@@ -1703,8 +1703,8 @@ public class wave_controler : MonoBehaviour
 					}
 					if(npc_circle_collision(i,0,0,24)==true)
 					{
-						general1.pdata.score[4]+=1;
-						general1.pdata.score[0]+=1;
+						general1.pdata.score[(int)score_genre.COUNT_CHIDORI]+=1;
+						general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=1;
 						play_cont1.combo_plus(npc[i].obj.transform.localPosition);
 						sound1.PlaySound(se_name.CHIDORI);
 						npc_obj_delete(i);
@@ -1756,8 +1756,8 @@ public class wave_controler : MonoBehaviour
 					}
 					if(npc_circle_collision(i,0,0,24)==true)
 					{
-						general1.pdata.score[4]+=1;
-						general1.pdata.score[0]+=1;
+						general1.pdata.score[(int)score_genre.COUNT_CHIDORI]+=1;
+						general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=1;
 						play_cont1.combo_plus(npc[i].obj.transform.localPosition);
 						sound1.PlaySound(se_name.CHIDORI);
 						npc_obj_delete(i);
@@ -1825,12 +1825,12 @@ public class wave_controler : MonoBehaviour
 					if(npc[i].cnt==20)
 					{
 						npc[i].obj_sub[0].SetActive(false);
-						general1.pdata.score[8]++;
+						general1.pdata.score[(int)score_genre.COUNT_HAT]++;
 						sound1.PlaySound(se_name.WIND);
 						anim_cont1.effect_set(efftype.BOAT_HAT2,
 						npc[i].obj_sub[0].transform.position+new Vector3(0,0,-5),npc[i].flip,1.0f,0,root);
 						anim_cont1.effect_set(efftype.POINT_PLAY,npc[i].obj.transform.localPosition+new Vector3(0,40,0),10);
-						general1.pdata.score[0]+=10;
+						general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=10;
 						
 					}
 					if(npc[i].cnt==40)
@@ -2028,8 +2028,8 @@ npc[i].obj.transform.localPosition+new Vector3(0,-30,-1),1.0f,80.0f,0,0,root);
 						var anim=npc[i].obj.GetComponent<Spine.Unity.SkeletonAnimation>();
 						anim.state.SetAnimation(0, "after_get", true);
 						sound1.PlaySound(se_name.FISH1);
-						general1.pdata.score[0]++;
-						general1.pdata.score[5]++;
+						general1.pdata.score[(int)score_genre.SCORE_TOTAL]++;
+						general1.pdata.score[(int)score_genre.COUNT_AZARASHI]++;
 						play_cont1.combo_plus(npc[i].obj.transform.localPosition);
 					}
 					if(npc[i].cnt==15)
@@ -2081,8 +2081,8 @@ npc[i].obj.transform.localPosition+new Vector3(0,-30,-1),1.0f,80.0f,0,0,root);
 					objwave.transform.localPosition.z+0.1f);
 					if(npc_circle_collision(i,0,0,44)==true)
 					{
-						general1.pdata.score[0]+=1;
-						general1.pdata.score[17]+=1;
+						general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=1;
+						general1.pdata.score[(int)score_genre.COUNT_WOMAN]+=1;
 						play_cont1.firecombo_get_fire();
 						sound1.PlaySound(se_name.BOMB);
 						anim_cont1.effect_set(efftype.FIRE_GET,npc[i].obj.transform.localPosition,0,0.8f,0,0,root);
@@ -2148,8 +2148,8 @@ npc[i].obj.transform.localPosition+new Vector3(0,-30,-1),1.0f,80.0f,0,0,root);
 						objwave.transform.localPosition.z+0.1f);
 						if(npc_circle_collision(i,0,0,44)==true)
 						{
-							general1.pdata.score[0]+=1;
-							general1.pdata.score[17]+=1;
+							general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=1;
+							general1.pdata.score[(int)score_genre.COUNT_WOMAN]+=1;
 							play_cont1.firecombo_get_fire();
 							sound1.PlaySound(se_name.BOMB);
 							anim_cont1.effect_set(efftype.FIRE_GET,npc[i].obj.transform.localPosition,0,0.8f,0,0,root);
@@ -2187,8 +2187,8 @@ npc[i].obj.transform.localPosition+new Vector3(0,-30,-1),1.0f,80.0f,0,0,root);
 						{
 							npc[i].type=npctype.UMIBOUZU_DEATH;
 							npc[i].cnt=0;
-							general1.pdata.score[12]++;
-							general1.pdata.score[0]+=50;
+							general1.pdata.score[(int)score_genre.COUNT_UMIBOUZUFIRE]++;
+							general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=50;
 							anim_cont1.effect_set(efftype.POINT_PLAY,npc[i].obj.transform.localPosition,50);
 							sound1.PlaySound(se_name.BOMB,0.7f);
 						}
@@ -2266,7 +2266,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 						anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,90,0,root);
 						anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,330,0,root);
 						anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,210,0,root);
-						general1.pdata.score[0]++;
+						general1.pdata.score[(int)score_genre.SCORE_TOTAL]++;
 						sound1.PlaySound(se_name.HEIKE1);
 						npc_obj_delete(i);
 					}
@@ -2333,7 +2333,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 					anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,330,0,root);
 					anim_cont1.effect_set(efftype.SMOKE,npc[i].obj.transform.localPosition,0,1,210,0,root);
 					npc[npc[i].parent_npc].prm1++;
-					general1.pdata.score[0]++;
+					general1.pdata.score[(int)score_genre.SCORE_TOTAL]++;
 					play_cont1.firecombo_get_fire();
 					sound1.PlaySound(se_name.UMIBOUZU);
 					npc_obj_delete(i);
@@ -2383,7 +2383,7 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 					anim.state.SetAnimation(0, "after_hit", false);
 					npc[i].type=npctype.YOICHI3;
 					npc[i].cnt=0;
-					general1.pdata.score[16]++;
+					general1.pdata.score[(int)score_genre.COUNT_YOICHI]++;
 					play_cont1.firecombo_set_fan();
 				}
 			}
@@ -2472,8 +2472,8 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 			{
 				if(npc[i].cnt==1)
 				{
-					general1.pdata.score[10]++;
-					general1.pdata.score[0]+=general1.pdata.wing_endless_point;
+					general1.pdata.score[(int)score_genre.COUNT_WING]++;
+					general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=general1.pdata.wing_endless_point;
 					anim_cont1.effect_set(efftype.POINT_PLAY,
 					npc[i].obj.transform.localPosition,
 					general1.pdata.wing_endless_point);
@@ -2573,8 +2573,8 @@ npc[i].obj.transform.localPosition+new Vector3(Random.Range(-136.0f,136.0f),Rand
 		if(new Vector2(general1.pdata.ch_hit_pos.x-pos.x,
 		general1.pdata.ch_hit_pos.y-pos.y).magnitude<general1.ch_param[general1.save1.character].radius+24)
 		{
-			general1.pdata.score[2]++;
-			general1.pdata.score[0]+=1;
+			general1.pdata.score[(int)score_genre.COUNT_FISH]++;
+			general1.pdata.score[(int)score_genre.SCORE_TOTAL]+=1;
 			play_cont1.combo_plus(new Vector3(pos.x,pos.y,0));
 			sound1.PlaySound(se_name.FISH1);
 			anim_cont1.effect_set(efftype.FISH1_GET,
