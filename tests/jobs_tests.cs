@@ -136,6 +136,7 @@ public class jobs_tests
         g.run("click mail");
         g.run("click twitter");
         Assert.Contains("Application.OpenURL mailto:support@mail.example?subject=UkiyoWave", g.output);
+        Assert.Contains(System.Uri.EscapeDataString("Device   : " + SystemInfo.deviceModel + "\n"), g.output);
         Assert.Contains("Application.OpenURL https://twitter.com/example_game", g.output);
     }
 

@@ -1,5 +1,6 @@
 // The rules the jobs rest on: general's maths, text, medals and save; stage_data's tables;
-// main_cont's touch controls; the title's locks; combos and souls.
+// main_cont's touch controls; the title's locks; combos and souls;
+// wave_controler's rock chidori and Heike women.
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -188,5 +189,56 @@ public class rules_tests
         for (int i = 0; i < 105; i++) play3.firecombo_get_fire();
         Assert.Equal(99, night.pdata.fire_stock);
         Assert.Contains("souls 99", night.show());
+    }
+
+    [Fact]
+    public void rock_chidori_fade_out_as_they_fly_off()
+    {
+        using var g = new game_session();
+        g.start_stage(0);
+        var data = g.component<stage_data>("play_controler");
+        for (int i = 0; i < data.wave_pat.Length; i++) data.wave_pat[i].on_npc = npcset.ROCK_DOUBLE;
+        var alpha = new System.Collections.Generic.Dictionary<GameObject, float>();
+        int fading = 0;   // frames with a chidori fading
+        g.ride(6000, () =>
+        {
+            var chidori = PlayerLoop.Objects.Where(o => o.activeSelf && o.GetComponent<SpriteRenderer>().sprite?.name.StartsWith("chidori") == true).ToList();
+            foreach (var o in chidori)
+            {
+                float a = o.GetComponent<SpriteRenderer>().color.a;
+                if (alpha.TryGetValue(o, out float before)) Assert.True(a <= before, "a chidori flying off grew more opaque");
+                alpha[o] = a;
+            }
+            if (chidori.Any(o => alpha[o] < 1)) fading++;
+            return fading > 20;
+        }, short_jumps: true);
+        Assert.True(fading > 20);
+    }
+
+    [Fact]
+    public void heike_women_come_five_to_a_wave_and_lean_with_its_slope()
+    {
+        using var g = new game_session("fullversion=1");
+        g.start_stage(3);
+        var data = g.component<stage_data>("play_controler");
+        for (int i = 0; i < data.wave_pat.Length; i++) data.wave_pat[i].on_npc = npcset.HEIKE_WOMANx5;
+        var seen = PlayerLoop.Objects.Where(o => o.name == "pf_heike_woman(Clone)").ToHashSet();
+        var comings = new System.Collections.Generic.List<int>();
+        float tilt = 0;
+        g.ride(3000, () =>
+        {
+            var women = PlayerLoop.Objects.Where(o => o.name == "pf_heike_woman(Clone)").ToList();
+            int fresh = women.Count(o => seen.Add(o));
+            if (fresh > 0) comings.Add(fresh);
+            foreach (var o in women.Where(o => o.activeSelf))
+            {
+                float z = o.transform.localRotation.eulerAngles.z;
+                tilt = System.Math.Max(tilt, System.Math.Min(z, 360 - z));
+            }
+            return false;
+        });
+        Assert.NotEmpty(comings);
+        Assert.All(comings, n => Assert.Equal(5, n));
+        Assert.True(tilt > 30);   // as steep as the waves they walk on, not a fifth of it
     }
 }

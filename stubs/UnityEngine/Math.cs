@@ -150,6 +150,13 @@ namespace UnityEngine
         public static float Cos(float f) => (float)Math.Cos(f);
         public static float Acos(float f) => (float)Math.Acos(f);
         public static float Abs(float f) => Math.Abs(f);
+        // the shorter turn from one angle to another, -180..180 degrees
+        public static float DeltaAngle(float current, float target)
+        {
+            float d = (target - current) % 360;
+            if (d < 0) d += 360;
+            return d > 180 ? d - 360 : d;
+        }
     }
 
     public static class Random

@@ -104,6 +104,8 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string operatingSystem => Environment.OSVersion.ToString();
+        // no phone here: this machine's name stands for its model
+        public static string deviceModel => Environment.MachineName;
     }
 
     public static class Debug

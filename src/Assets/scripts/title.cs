@@ -852,7 +852,7 @@ public class title : MonoBehaviour {
     // ----------------------------------------------------------
     public void OpenMailer() {
 
-        string device1 = null;
+        string device1 = SystemInfo.deviceModel;
         string ver1 = general1.THIS_APP_VERSION;
 
         string body_data = "\n\n\n ---------------------- \n";

@@ -399,6 +399,7 @@ public class wave_controler : MonoBehaviour
 			npc_form(npctype.HEIKE_WOMAN,array_num,waved[array_num].num,point+60,NO_PARENT);
 			npc_form(npctype.HEIKE_WOMAN,array_num,waved[array_num].num,point+120,NO_PARENT);
 			npc_form(npctype.HEIKE_WOMAN,array_num,waved[array_num].num,point+180,NO_PARENT);
+			npc_form(npctype.HEIKE_WOMAN,array_num,waved[array_num].num,point+240,NO_PARENT);
 		}
 		if(stage_data1.wave_pat[i].on_npc==npcset.WING)
 		{
@@ -1764,7 +1765,7 @@ public class wave_controler : MonoBehaviour
 					}
 					if(npc[i].cnt>90)
 					{
-						npc[i].obj.GetComponent<SpriteRenderer>().color	=new Color(1,1,1,(npc[i].cnt-90)/30.0f);
+						npc[i].obj.GetComponent<SpriteRenderer>().color	=new Color(1,1,1,(120-npc[i].cnt)/30.0f);
 					}
 					if(npc[i].cnt>120)
 					{
@@ -2141,7 +2142,8 @@ npc[i].obj.transform.localPosition+new Vector3(0,-30,-1),1.0f,80.0f,0,0,root);
 						Vector2		pos=general1.point_between(pos1,pos2,prcnt-(int)prcnt);
 						float		h=general1.dot_product(new Vector2(0,-1),(pos2-pos1).normalized);
 						float		angle=Mathf.Acos(h)*180/Mathf.PI-90;
-						npc[i].obj.transform.localRotation=Quaternion.Euler(0,0,npc[i].obj.transform.localRotation.z+(angle-npc[i].obj.transform.localRotation.z)*0.2f);
+						float		z=Mathf.DeltaAngle(0,npc[i].obj.transform.localRotation.eulerAngles.z);
+						npc[i].obj.transform.localRotation=Quaternion.Euler(0,0,z+(angle-z)*0.2f);
 
 						npc[i].obj.transform.localPosition=new Vector3(
 						pos.x,pos.y,
