@@ -89,7 +89,11 @@ public class game_host
         if (w.Length == 0 || w[0].StartsWith("#")) return "";
         switch (w[0])
         {
-            case "wait": frames(w.Length > 1 ? int.Parse(w[1]) : 1); return "";
+            case "wait":
+                int n = 1;
+                if (w.Length > 1 && !int.TryParse(w[1], out n)) return "wait N\n";
+                frames(n);
+                return "";
             case "touch": return finger(TouchPhase.Began, w);
             case "move": return finger(TouchPhase.Moved, w);
             case "release": return finger(TouchPhase.Ended, w);
@@ -113,8 +117,9 @@ public class game_host
         Vector2 pos = Input.touchCount > 0 ? Input.touches[0].position : Vector2.zero;
         if (phase != TouchPhase.Ended)
         {
-            if (w.Length < 3) return w[0] + " X Y\n";
-            pos = new Vector2(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture));
+            if (w.Length < 3 || !float.TryParse(w[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+                || !float.TryParse(w[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) return w[0] + " X Y\n";
+            pos = new Vector2(x, y);
         }
         if (phase != TouchPhase.Began && Input.touchCount == 0) return "no finger on the screen\n";
         Input.touches = new[] { new Touch { position = pos, phase = phase } };

@@ -1,5 +1,5 @@
 // The rules the jobs rest on: general's maths, text, medals and save; stage_data's tables;
-// main_cont's touch controls; the title's locks; combos and souls;
+// main_cont's touch controls (and the host's answer to a mistyped number); the title's locks; combos and souls;
 // wave_controler's rock chidori and Heike women.
 using System.Globalization;
 using System.IO;
@@ -112,6 +112,8 @@ public class rules_tests
     public void touches_become_controls_sideways_up_down_and_let_go()
     {
         using var g = new game_session();
+        Assert.Equal("touch X Y\n", g.run("touch 32O 568"));   // a mistyped number is answered, the game goes on
+        Assert.Equal("wait N\n", g.run("wait 1O"));
         g.run("touch 320 568");
         g.run("move 350 568");   // within the switch range
         Assert.Equal(0, g.pdata.cont_lr);
